@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Configuration;
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
 
@@ -10,7 +11,7 @@ namespace Schema_Definition
 {
     class Program
     {
-        static string ConnectionString = @"Integrated Security=False;Pooling=False;User ID = <user-id>; Password=<password>; Initial Catalog = SampleDb; Data Source = db-server.example";
+        static string ConnectionString = ConfigurationManager.ConnectionStrings["SampleDb"].ConnectionString;
 
         static void Main(string[] args)
         {
@@ -72,12 +73,7 @@ namespace Schema_Definition
             using (SqlConnection cn = new SqlConnection(ConnectionString))
             {
                 ServerConnection serverConnection = new ServerConnection();
-                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder
-                {
-                    DataSource = "db-server.example",
-                    UserID = "<user-id>",
-                    Password = "<password>"
-                };
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(ConnectionString);
 
                 serverConnection.ConnectionString = builder.ToString();
 
