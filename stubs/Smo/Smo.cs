@@ -53,7 +53,7 @@ namespace Microsoft.SqlServer.Management.Smo
     public class Server(ServerConnection connection)
     {
         public ServerConnection ConnectionContext { get; } = connection;
-        public DatabaseCollection Databases => new DatabaseCollection(connection);
+        public DatabaseCollection Databases => new DatabaseCollection(ConnectionContext);
     }
 
     public class DatabaseCollection(ServerConnection connection)
