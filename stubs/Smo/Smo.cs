@@ -85,7 +85,7 @@ namespace Microsoft.SqlServer.Management.Smo
     {
         public ScriptingOptions Options { get; } = new ScriptingOptions();
 
-        // A CREATE TABLE script a table: each column in order, its type with its length, NULL or NOT NULL.
+        // One CREATE TABLE script per table: each column in order, its type with its length, NULL or NOT NULL.
         public IEnumerable<string> EnumScript(SqlSmoObject[] objects)
         {
             if (!Options.ScriptSchema)
