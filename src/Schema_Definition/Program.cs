@@ -56,11 +56,12 @@ namespace Schema_Definition
                 Console.WriteLine("Message:" + fe.FileName + ":" + fe.Message);
                 Console.ReadLine();
             }
-            catch
+            catch (Exception e)
             {
                 Console.WriteLine("Some Error Found, Delete the file & Recreate it.");
                 Console.WriteLine("May be Not a Proper Data : \n Input Format: [SchemaName].[TableName];[SchemaName].[TableName]; " +
                     "\n Other Contents or Data Should be Removed.");
+                Console.WriteLine("Message:" + e.Message);
                 Console.ReadLine();
             }
 
@@ -84,7 +85,7 @@ namespace Schema_Definition
 
                 Database database = server.Databases["SampleDb"];
 
-                schemaDefinitions.ForEach(sd =>
+                try { schemaDefinitions.ForEach(sd =>
                 {
                     // Every table in the database is scanned once per requested name, so duplicate
                     // input lines script the same table twice.
@@ -115,7 +116,9 @@ namespace Schema_Definition
                             }
                         }
                     }
-                });
+                }); }
+                // Closes the SMO connection opened above, also when scripting throws.
+                finally { server.ConnectionContext.Disconnect(); }
             }
         }
     }

@@ -14,6 +14,9 @@ namespace Microsoft.SqlServer.Management.Common
 
         public void Connect() => Query("postgres", "SELECT 1").ToList();
 
+        // Each query opens and closes its own connection, so none is left to close.
+        public void Disconnect() { }
+
         // Data Source, User ID and Password of the SQL Server connection string become PostgreSQL's;
         // values are bound to $1, $2, ... in order.
         internal IEnumerable<DbDataReader> Query(string database, string sql, params object[] values)
