@@ -23,7 +23,7 @@ namespace Schema_Definition
             {
                 var items = File.ReadAllLines("Input.txt")
                                 .Select((x, i) => new { Line = x, Number = i })
-                                .Where(x => !string.IsNullOrWhiteSpace(x.Line.ToString()))
+                                .Where(x => !string.IsNullOrWhiteSpace(x.Line))
                                 .ToList();
                 // Only a message; an empty file still flows on and ends with an empty list.
                 if (!items.Any())
