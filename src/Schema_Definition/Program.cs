@@ -36,8 +36,7 @@ namespace Schema_Definition
                 {
                     // A line may hold several names separated by ';'; empty pieces from a trailing
                     // ';' are dropped next.
-                    var d = line.Line.Split(';')
-                                .Select(l => l);
+                    var d = line.Line.Split(';');
                     var x = d.Where(s => !string.IsNullOrWhiteSpace(s))
                              .Select(s => new SchemaDefinition { Schema = s.Split('.')[0], TableName = s.Split('.')[1] });
                     definitionList.AddRange(x);
